@@ -1,0 +1,141 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Common;
+using fastJSON;
+using ICSharpCode.SharpZipLib.Zip;
+using UnityEngine;
+
+public class GameCenter : MonoBehaviour
+{
+    private static GameCenter _instance;
+    private static StringBuilder _paramString;
+
+    public static string[] BaseSeverUrls = new string[]
+                                           {
+                                               "http://gc.service.example/gamecenter/index.php/server/index1",
+                                               "http://gc1.service.example/gamecenter/index.php/server/index1",
+                                               "http://gc2.service.example/gamecenter/index.php/server/index1"
+                                           };
+
+    public static string HotfixUrl = "http://gc.service.example/gamecenter/scripts/Hotfix.lua.txt";
+
+    private static Dictionary<string, object> _requestParams = new Dictionary<string, object>
+                                                               {
+                                                                   {"id", ClientVersion.AppId},
+                                                                   {"v", ClientVersion.AppVer},
+                                                                   {"mt", ClientVersion.AppRuntimePlatform.Substring(0, 1)},
+                                                               };
+
+    private static GameCenter Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = GlobalData.GlobalGameObject.GetComponent<GameCenter>();
+                if (_instance == null)
+                    _instance = GlobalData.GlobalGameObject.AddComponent<GameCenter>();
+            }
+            return _instance;
+        }
+    }
+
+    private static StringBuilder ParamString
+    {
+        get
+        {
+            if (_paramString == null)
+            {
+                _paramString = new StringBuilder("?");
+                var count = 0;
+                var paramCount = _requestParams.Count;
+                foreach (var param in _requestParams)
+                {
+                    _paramString.Append(string.Format("{0}={1}", param.Key, param.Value));
+                    if (count < paramCount - 1)
+                        _paramString.Append("&");
+                    count++;
+                }
+            }
+
+            return _paramString;
+        }
+    }
+
+    public delegate void OnGameCenterRespond(GameCenterResponse response);
+
+    public static void Connect(OnGameCenterRespond callback)
+    {
+        Instance.StartCoroutine(Instance.FetchData(callback));
+    }
+
+    public static void Dispose()
+    {
+        DestroyImmediate(Instance);
+    }
+
+    private IEnumerator FetchData(OnGameCenterRespond callback)
+    {
+        foreach (var baseSeverUrl in BaseSeverUrls)
+        {
+            var fullRequest = baseSeverUrl + ParamString;
+            GameLog.Log(string.Format("GC: Now trying to connect to game center {0}", fullRequest));
+            var www = new WWW(fullRequest);
+            yield return www;
+
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                GameLog.LogError(string.Format("GC: Connect game center error={0}", www.error));
+                continue;
+            }
+
+            var response = Encoding.UTF8.GetString(www.bytes);
+            GameLog.Log(string.Format("GC: Connect to game center success {0}", response));
+
+            var result = JSON.Instance.Parse(response) as IDictionary;
+            if (result == null)
+            {
+                GameLog.LogWarning("GC: Response format error");
+                continue;
+            }
+
+            if (result.Contains("errMsg"))
+            {
+                GameLog.LogError(result.GetValue<string>("errMsg"));
+                continue;
+            }
+
+            if (callback != null)
+                callback(CreateResponse(result.GetValue<IDictionary>("data")));
+            yield break;
+        }
+
+        GLUtils.PopupWindowSystemConfirm(button => Application.Quit(), "连接游戏中心失败.", null, null);
+    }
+
+    private GameCenterResponse CreateResponse(IDictionary data)
+    {
+        var version = data.GetValue<IDictionary>("version");
+        var server = data.GetValue<IDictionary>("server");
+
+        return new GameCenterResponse
+               {
+                   AppVer = version.GetValue<string>("appVer"),
+                   AppDlUrl = version.GetValue<string>("appDlUrl"),
+                   IsServerAvailable = server.GetValue<bool>("available"),
+                   ServerUrl = data.GetValue<string>("url"),
+                   ServerErrorMsg = server.GetValue<string>("msg")
+               };
+    }
+}
+
+public class GameCenterResponse
+{
+    public string AppVer { get; set; }
+    public string AppDlUrl { get; set; }
+    public string ServerUrl { get; set; }
+    public string ServerErrorMsg { get; set; }
+    public bool IsServerAvailable { get; set; }
+}

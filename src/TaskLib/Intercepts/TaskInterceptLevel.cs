@@ -1,0 +1,42 @@
+using Common;
+using TaskLib.Tasks;
+namespace TaskLib.Intercepts
+{
+    public class TaskInterceptLevel : ITaskIntercept
+    {
+        public void Prepare()
+        {
+            //初始化
+        }
+
+        /// <summary>
+        /// Both bounds are inclusive: with minLevel 5 and maxLevel 10, levels 5 to 10 pass. A
+        /// missing key leaves that side open.
+        /// </summary>
+        public bool Intercept(Task task)
+        {
+
+            if (task.Config.Contains("minLevel"))
+            {
+                if (GlobalData.Player.Level < task.Config.GetValue<int>("minLevel"))
+                {
+                    return false;
+                }
+            }
+
+            if (task.Config.Contains("maxLevel"))
+            {
+                if (GlobalData.Player.Level > task.Config.GetValue<int>("maxLevel"))
+                {
+                    return false;
+                }
+            }
+
+            return true;
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using Common;
+using DataObj;
+using TaskLib;
+using TaskLib.Common;
+using TaskLib.Tasks;
+
+namespace UI.TaskList.Handler
+{
+    /// <summary>
+    /// Relies entirely on SimpleTask defaults.
+    /// </summary>
+    public class DailyTowerTaskHandler : SimpleTask
+    {
+        public DailyTowerTaskHandler()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace UI.TaskList.Handler
+{
+    /// <summary>
+    /// Relies entirely on SimpleTask defaults.
+    /// </summary>
+    public class InlayTaskHandler : TaskLib.Tasks.SimpleTask
+    {
+        public InlayTaskHandler()
+        {
+        }
+    }
+}
