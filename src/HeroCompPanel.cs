@@ -1,6 +1,5 @@
 using UnityEngine;
 using Common;
-using UI.HeroPopup;
 
 public class HeroCompPanel : MonoBehaviour {
     public UILabel HeroName;

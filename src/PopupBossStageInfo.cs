@@ -1,6 +1,5 @@
 using Common;
 using UnityEngine;
-using Common.Camps;
 
 /// <summary>
 /// Needs the stage to have at least two reward items, or indexing fails.

@@ -1,5 +1,4 @@
 using Common;
-using Common.ResMgr;
 using UnityEngine;
 
 public class PopupClosableInfo : AutoClosable

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Common;
-using Common.ResMgr;
 
 /// <summary>
 /// One VIP level row whose background grows to fit its privilege text.

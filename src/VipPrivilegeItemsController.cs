@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Common.Linq;
 using fastJSON;
 using Common;
-using Common.ResMgr;
 using UnityEngine;
 
 

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Payment;
 using Common;
-using Common.ResMgr;
 
 namespace UI.Payment
 {

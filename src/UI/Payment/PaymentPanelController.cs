@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Common;
-using Common.ResMgr;
 using UnityEngine;
 
 namespace UI.Payment

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using Common;
-using Common.ResMgr;
 
 namespace UI.Payment
 {

@@ -5,7 +5,6 @@ using Common.Linq;
 using System.Xml.Serialization;
 using fastJSON;
 using Common;
-using Common.ResMgr;
 using UnityEngine;
 
 namespace UI.Payment

@@ -1,7 +1,6 @@
 using System;
 using Common;
 using TaskLib;
-using TaskLib.Common;
 using TaskLib.Tasks;
 
 namespace UI.TaskList.Handler

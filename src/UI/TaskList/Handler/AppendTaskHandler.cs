@@ -1,5 +1,4 @@
 using TaskLib.Tasks;
-using TaskLib.Common;
 using TaskLib;
 using Common;
 using DataObj;

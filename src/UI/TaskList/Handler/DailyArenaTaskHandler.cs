@@ -2,7 +2,6 @@ using System;
 using TaskLib.Tasks;
 using Common;
 using DataObj;
-using TaskLib.Common;
 using TaskLib;
 namespace UI.TaskList.Handler
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using TaskLib.Tasks;
 using Common;
 using DataObj;
-using TaskLib.Common;
 using TaskLib;
 namespace UI.TaskList.Handler
 {

@@ -1,7 +1,6 @@
 using Common;
 using DataObj;
 using TaskLib;
-using TaskLib.Common;
 using TaskLib.Tasks;
 
 namespace UI.TaskList.Handler

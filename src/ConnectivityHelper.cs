@@ -1,0 +1,4 @@
+public static class ConnectivityHelper
+{
+    public delegate void OnContinue();
+}

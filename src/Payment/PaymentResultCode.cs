@@ -1,0 +1,11 @@
+namespace Payment
+{
+    public enum PaymentResultCode
+    {
+        Success,
+        WaitPayment,
+        PaymentFailed,
+        RegisterOrderFailed,
+        CheckOrderFailed
+    }
+}

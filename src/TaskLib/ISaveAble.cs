@@ -1,0 +1,7 @@
+namespace TaskLib
+{
+    public interface ISaveAble
+    {
+        object getSaveData();
+    }
+}
