@@ -127,7 +127,7 @@ public static class Program
             return;
         var label = node.GetComponent<UILabel>();
         Console.WriteLine(new string(' ', depth * 2) + node.gameObject.name +
-                          (label != null ? " \"" + label.text + "\"" : ""));
+                          (label != null ? " \"" + label.text.Replace("\n", "\\n") + "\"" : ""));
         for (var i = 0; i < node.childCount; i++)
             Print(node.GetChild(i), depth + 1);
     }

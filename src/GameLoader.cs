@@ -26,6 +26,7 @@ public class GameLoader : MonoBehaviour
         uiCamera.transform.parent = uiRoot.transform;
         new GameObject("Anchor_Stretch").transform.parent = uiCamera.transform;
         DontDestroyOnLoad(uiRoot);
+        Instantiate(Resources.Load("TouchEffect"));
 
         GameCenter.Connect(response => StartCoroutine(Load(response)));
     }

@@ -126,11 +126,18 @@ namespace GameServer
                 type = "text/plain";
                 body = Encoding.UTF8.GetBytes(e.ToString());
             }
-            context.Response.StatusCode = status;
-            context.Response.ContentType = type;
-            context.Response.ContentLength64 = body.Length;
-            context.Response.OutputStream.Write(body, 0, body.Length);
-            context.Response.Close();
+            try
+            {
+                context.Response.StatusCode = status;
+                context.Response.ContentType = type;
+                context.Response.ContentLength64 = body.Length;
+                context.Response.OutputStream.Write(body, 0, body.Length);
+                context.Response.Close();
+            }
+            catch (Exception)
+            {
+                // The listener was stopped while this answer was on its way.
+            }
         }
 
         private byte[] Answer(HttpListenerRequest request, string path, ref int status, ref string type)
