@@ -14,10 +14,11 @@ public static class MessageBox
 {
     public enum ButtonType
     {
-        OK,
         Cancel,
         Confirm,
-        Functional
+        Functional,
+        // The system confirm's callers (GLUtils, TouchEffect) take its confirm button as OK.
+        OK = Confirm
     }
 
     public delegate void PopupClosed(ButtonType button);

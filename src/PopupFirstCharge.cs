@@ -81,7 +81,6 @@ public class PopupFirstCharge : PopupWindow {
                     var data = result.Data as IDictionary;
                     MessageBox.PopupRewardDialogFromIDict(data);
                 };
-                Destroy(gameObject);
                 Close(MessageBox.ButtonType.Confirm);
             }
         });

@@ -130,7 +130,7 @@ namespace DataObj
         }
     }
 
-    // Counters the task handlers read; each is the server's value as text ("" when absent).
+    // Counters the task handlers read; each is the server's value as text (null when absent, which Convert.ToInt32 reads as 0).
     public class StatisticsObj
     {
         private readonly IDictionary _data;
@@ -142,7 +142,7 @@ namespace DataObj
 
         private string Get(string key)
         {
-            return _data.GetValue<string>(key) ?? string.Empty;
+            return _data.GetValue<string>(key);
         }
 
         public string TotalGetGold { get { return Get("TotalGetGold"); } }

@@ -11,6 +11,8 @@ namespace LuaInterface
 
         public LuaState()
         {
+            // Strings cross as UTF-8 (NLua's default, ASCII, turns every Chinese name into "???").
+            _lua.State.Encoding = System.Text.Encoding.UTF8;
             // Lets the scripts `import` .NET assemblies and namespaces.
             _lua.LoadCLRPackage();
         }
