@@ -102,6 +102,12 @@ public class HeroChatTests
             Assert.Equal(30, items.Length);
             Assert.EndsWith(": m5", items[0]);
             Assert.EndsWith(": m34", items[29]);
+            // The cap still holds after a tab switch.
+            page.SendMessage("OnGuildBtnClick");
+            TestGame.Tick(2);
+            page.SendMessage("OnWorldBtnClick");
+            TestGame.Tick(2);
+            Assert.Equal(30, Items(page).Length);
         }
     }
 

@@ -202,8 +202,8 @@ namespace UI.Chat
                     removeItemGo.transform.parent = null;
                     removeItemGo.SetActive(false);
                     DestroyObject(removeItemGo);
-                    ChatItemGoList.RemoveAt(0);
                 }
+                ChatItemGoList.RemoveAt(0);
             }
             
             newItemGo.SetActive(true);
