@@ -112,7 +112,12 @@ public static class Program
                     target.SendMessage(methodArg[0]);
                 break;
             case "type":
-                target.GetComponent<UIInput>().text = parts.Length > 2 ? parts[2] : "";
+                // Typing into an NGUI input writes its label; a bare label takes the text itself.
+                var input = target.GetComponent<UIInput>();
+                if (input != null)
+                    input.text = parts.Length > 2 ? parts[2] : "";
+                else
+                    target.GetComponent<UILabel>().text = parts.Length > 2 ? parts[2] : "";
                 break;
             default:
                 Console.WriteLine("unknown command " + parts[0]);
@@ -126,8 +131,10 @@ public static class Program
         if (!node.gameObject.activeSelf)
             return;
         var label = node.GetComponent<UILabel>();
+        var effect = node.GetComponent<ParticleSystem>();
         Console.WriteLine(new string(' ', depth * 2) + node.gameObject.name +
-                          (label != null ? " \"" + label.text.Replace("\n", "\\n") + "\"" : ""));
+                          (label != null ? " \"" + label.text.Replace("\n", "\\n") + "\"" : "") +
+                          (effect != null && effect.isPlaying ? " playing at " + node.position : ""));
         for (var i = 0; i < node.childCount; i++)
             Print(node.GetChild(i), depth + 1);
     }

@@ -22,7 +22,7 @@ public class GameLoader : MonoBehaviour
 
         var uiRoot = new GameObject("UIRoot");
         var uiCamera = new GameObject("Camera");
-        uiCamera.AddComponent<Camera>();
+        uiCamera.AddComponent<Camera>().orthographic = true;
         uiCamera.transform.parent = uiRoot.transform;
         new GameObject("Anchor_Stretch").transform.parent = uiCamera.transform;
         DontDestroyOnLoad(uiRoot);

@@ -18,6 +18,15 @@ public class MyArrayPage : MonoBehaviour
             CurrHeroKey = lineup[0];
     }
 
+    // The hero card and skill slots show the selected hero once the page starts.
+    private void Start()
+    {
+        if (CurrHeroKey == null)
+            return;
+        GetComponentInChildren<MyArray.HeroDataComp>().RefreshVal();
+        GetComponentInChildren<HeroSkillsComp>().RefreshVal();
+    }
+
     private void OnDestroy()
     {
         if (Instance == this)

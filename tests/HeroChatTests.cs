@@ -187,7 +187,6 @@ public class HeroChatTests
             var page = game.Open("Prefab/Pages/MyArray");
             TestGame.Tick(2);
             var card = page.GetComponent<HeroDataComp>();
-            card.RefreshVal();
             Assert.Equal("Lv20", card.LabelLevel.text);
             Assert.Equal("19500/21000", card.LabelExp.text);
             Assert.Equal(0.25f, card.SliderExp.sliderValue, 3);
@@ -213,10 +212,12 @@ public class HeroChatTests
     {
         var page = game.Open("Prefab/Pages/MyArray");
         TestGame.Tick(2);
-        MyArrayPage.Instance.CurrHeroKey = hero;
         var skills = page.GetComponent<HeroSkillsComp>();
-        skills.HasLockCheckbox = true;
-        skills.RefreshVal();
+        if (MyArrayPage.Instance.CurrHeroKey != hero)
+        {
+            MyArrayPage.Instance.CurrHeroKey = hero;
+            skills.RefreshVal();
+        }
         return skills;
     }
 
@@ -243,7 +244,9 @@ public class HeroChatTests
 
             skills.StudyBook("20003");
             Assert.True(Shown("您锁定了1个技能, 需要花费10个钻石, 是否继续?"));
-            UnityHost.Roots.SelectMany(r => r.GetComponentsInChildren<PopupConfirm>()).Single().SendMessage("ConfirmButtonClicked");
+            var confirm = UnityHost.Roots.SelectMany(r => r.GetComponentsInChildren<PopupConfirm>()).Single();
+            Assert.Equal(new[] { "确定", "取消" }, new[] { confirm.ConfirmBtnLabel.text, confirm.CancelBtnLabel.text });
+            confirm.SendMessage("ConfirmButtonClicked");
             Assert.True(TestGame.Until(() => Shown("学习成功")));
             Assert.Equal(790, GlobalData.Player.CoinAll);
             Assert.Equal(new[] { "Lv3", "Lv1", "Lv1", "" }, Slots(skills).Select(s => s.LevelLabel.text).ToArray());

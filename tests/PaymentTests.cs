@@ -22,14 +22,17 @@ public class PaymentTests
         return Active<UILabel>().Any(l => l.text == text);
     }
 
-    // The payment page as a person reaches it, with the privilege label sized as its art sizes it.
+    // The payment page as a person reaches it.
     private static GameObject OpenPage()
     {
         Navigation.Instance.ToPayment();
-        var page = GameObject.Find("UIRoot/Camera/Anchor_Stretch/Payment(Clone)");
-        page.GetComponentInChildren<VipPrivilegeItemsController>().CloneItem.LabelPrivilegeDesc.lineWidth = 300;
         TestGame.Tick(1);
-        return page;
+        return GameObject.Find("UIRoot/Camera/Anchor_Stretch/Payment(Clone)");
+    }
+
+    private static string VipShown(GameObject go)
+    {
+        return go.GetComponent<UILabel>().text;
     }
 
     private static PaymentResult Pay(string itemId)
@@ -177,11 +180,14 @@ public class PaymentTests
             Assert.Equal(0.6f, vip.SliderProgressBar.sliderValue, 3);
             Assert.Equal("1200/2000", vip.LabelProgressDesc.text);
             Assert.Equal("800", vip.LabelRequireCoinNum.text);
+            Assert.Equal("VIP" + GlobalData.Player.Vip, VipShown(vip.VipCurrent));
+            Assert.Equal("VIP" + (GlobalData.Player.Vip + 1), VipShown(vip.VipTarget));
 
             var rows = Active<VipPrivilegeItem>().ToDictionary(r => r.name, r => r.SpriteBg.transform.localScale.y);
             Assert.Equal(11, rows.Count);
             Assert.True(rows.Values.All(h => h > 70 && !float.IsInfinity(h)));
             Assert.True(rows["0"] < rows["4"]);
+            Assert.All(Active<VipPrivilegeItem>(), r => Assert.Equal("VIP" + r.name, VipShown(r.Vip)));
         }
     }
 
@@ -217,6 +223,7 @@ public class PaymentTests
             var rows = Active<VipGiftItemController>().OrderBy(r => r.GiftItemId).ToArray();
             Assert.Equal(Enumerable.Range(33001, 8), rows.Select(r => r.GiftItemId));
             Assert.Equal(new[] {false, true, true, false}, rows.Take(4).Select(r => r.ButtonFetch.isEnabled));
+            Assert.Equal(Enumerable.Range(1, 8).Select(v => "VIP" + v), rows.Select(r => VipShown(r.Vip)));
             Assert.Equal("已领取", rows[0].ButtonFetch.GetComponentInChildren<UILabel>().text);
 
             rows[1].gameObject.SendMessage("OnFetchBtnClick");

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Common;
+using LuaInterface;
 using DataObj;
 using Payment;
 using PopupWindows;
@@ -112,6 +113,8 @@ public class ResourceTests
     {
         using (var game = new TestGame().Boot())
         {
+            var probe = File.ReadAllText(Path.Combine(TestGame.Root, "tests", "TestProbe.lua"));
+            ((LuaFunction)MonoLua.CallLuaStatic("_G", "load", "package.loaded.TestProbe = load(...)()")[0]).Call(probe);
             LuaBehaviour.PresetLuaClassName = "TestProbe";
             var go = new GameObject("Probe");
             go.AddComponent<LuaBehaviour>();
@@ -324,7 +327,9 @@ public class ResourceTests
             back();
             Assert.Equal("Prefab/MainPage/MainPage", Navigation.currentPageName);
             back();
-            Assert.NotNull(PopupSystemConfirm.Instance);
+            Assert.Equal("确定要退出游戏吗?", PopupSystemConfirm.Instance.Message.text);
+            Assert.Equal("继续游戏", PopupSystemConfirm.Instance.ConfirmButton.text);
+            Assert.Equal("退出游戏", PopupSystemConfirm.Instance.CancelButton.text);
             back();
             Assert.Null(PopupSystemConfirm.Instance);
             back();
@@ -339,6 +344,10 @@ public class ResourceTests
             Assert.True(effect.isPlaying);
             Assert.Equal(Camera.main.ScreenToWorldPoint(new Vector2(100, 200)).z - Camera.main.farClipPlane * 0.95f,
                          effect.transform.position.z, 3);
+            var first = effect.transform.position;
+            UnityHost.AddTouch(new Vector2(600, 900), TouchPhase.Began, Vector2.zero);
+            TestGame.Tick(1);
+            Assert.True(effect.transform.position.x > first.x && effect.transform.position.y > first.y);
             Time.timeScale = 0f;
             TestGame.Tick(1);
             Assert.False(effect.isPlaying);

@@ -32,10 +32,9 @@ public class WindowTests
     [Fact]
     public void CdKeyRefusesEmptyRedeemsOnceShowsRewardsAndClearsField()
     {
-        using (new TestGame().Boot())
+        using (var game = new TestGame().Boot())
         {
-            var cd = new GameObject("CDKey").AddComponent<CDKeyController>();
-            cd.CDKeyValue = new GameObject("CDKeyValue").AddComponent<UILabel>();
+            var cd = game.Open("Prefab/Component/CDKey").GetComponent<CDKeyController>();
             cd.gameObject.SendMessage("OnConfirmBtnClicked");
             Assert.True(Shows("CD-KEY 不能为空"));
             var before = GlobalData.Player.Items["20001"];

@@ -55,6 +55,11 @@ namespace UnityEngine
             _gameObject.SendMessage(methodName, value);
         }
 
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            _gameObject.SendMessage(methodName, null, options);
+        }
+
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             _gameObject.SendMessage(methodName, value, options);

@@ -132,6 +132,11 @@ namespace UnityEngine
             SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         }
 
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            SendMessage(methodName, null, options);
+        }
+
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (Lifecycle.Send(this, methodName, value) == 0) Lifecycle.NoReceiver(this, methodName, options);

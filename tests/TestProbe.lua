@@ -1,4 +1,4 @@
--- A tiny Lua class for the tests: counts its life-cycle calls, answers static calls, builds
+-- A tiny Lua class for the Lua test, which loads it into the running Lua state: counts its life-cycle calls, answers static calls, builds
 -- through GenericFactory and pays through the payment gateway's Lua entry.
 local GenericFactory = luanet.import_type('GenericFactory')
 local PaymentGateway = luanet.import_type('Payment.PaymentGateway')
