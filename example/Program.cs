@@ -113,11 +113,12 @@ public static class Program
                 break;
             case "type":
                 // Typing into an NGUI input writes its label; a bare label takes the text itself.
+                var text = parts.Length > 2 ? parts[2] : "";
                 var input = target.GetComponent<UIInput>();
                 if (input != null)
-                    input.text = parts.Length > 2 ? parts[2] : "";
+                    input.text = text;
                 else
-                    target.GetComponent<UILabel>().text = parts.Length > 2 ? parts[2] : "";
+                    target.GetComponent<UILabel>().text = text;
                 break;
             default:
                 Console.WriteLine("unknown command " + parts[0]);
