@@ -107,12 +107,13 @@ public class HeroArrayItemInfoComp : MonoBehaviour
 								if (one.transform.parent.GetComponent<UICheckbox> () != null) {
 										continue;
 								}
+								var alpha = one.alpha;
 								if (value) {
 										one.color = Color.white;
-										one.alpha = one.alpha;
+										one.alpha = alpha;
 								} else {
 										one.color = Color.gray;
-										one.alpha =one.alpha;
+										one.alpha = alpha;
 								}
 						}
 				}

@@ -202,9 +202,9 @@ public class HeroSkillsComp : MonoBehaviour
 					{
 						MessageBox.PopupMessage(studyPreName + "成功");
 						if(lastCoin > GlobalData.Player.CoinAll) {
-							// The amount passed is the new balance minus the old one, so it is
-							// negative, e.g. 80 - 100 gives -20.
-							DataTracking.PurchaseItem(DataTracking.TrackingItem.SkillStudy, 1, GlobalData.Player.CoinAll - lastCoin);
+							// The amount passed is the old balance minus the new one, e.g. 100 - 80
+							// gives 20.
+							DataTracking.PurchaseItem(DataTracking.TrackingItem.SkillStudy, 1, lastCoin - GlobalData.Player.CoinAll);
 						}
 						
 					} else

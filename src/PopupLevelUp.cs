@@ -94,7 +94,12 @@ public class PopupLevelUp : PopupWindow {
                     BuildingOpenLabel.gameObject.SetActive(true);
                     BuildingOpenLabel.text = string.Format("我的英雄，继续努力战斗吧");
                     gameObject.SetActive(false);
-                    Close(MessageBox.ButtonType.Cancel);
+                    // A hidden window runs no close tween, so it is destroyed at once.
+                    Destroy(gameObject);
+                    if (Callback != null)
+                    {
+                        Callback(MessageBox.ButtonType.Cancel);
+                    }
                 }
                 confirmBtnLabel.text = "知道了";
                 break;

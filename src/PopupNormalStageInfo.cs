@@ -26,6 +26,7 @@ public class PopupNormalStageInfo : AutoClosable, IPopupInterchangeable
     public GameObject AutoPanel;
 
     private int _inputTimes;
+    private bool _closing;
 
     public DataObj.Stage CorrStage
     {
@@ -105,6 +106,9 @@ public class PopupNormalStageInfo : AutoClosable, IPopupInterchangeable
 
     public override void Close(MessageBox.ButtonType type)
     {
+        // One close tween only, so a second click while closing does not call back twice.
+        if (_closing) return;
+        _closing = true;
         var ts = gameObject.AddComponent<TweenScale>();
         ts.from = Vector3.one;
         ts.to = new Vector3(0, 0, 1);

@@ -39,9 +39,10 @@ public class SurroundObject : MonoBehaviour {
 		}
 
 		Vector2 angle = Target.transform.eulerAngles;
-		// The starting yaw is offset 90 degrees from the target's x euler angle.
-		_mouseX = angle.x - 90f;
-		_mouseY = angle.y;
+		// The starting yaw is offset 90 degrees from the target's yaw (its y euler angle), and the
+		// pitch is its x euler angle.
+		_mouseX = angle.y - 90f;
+		_mouseY = angle.x;
 	}
 
 	void LateUpdate () {

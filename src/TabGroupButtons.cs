@@ -7,10 +7,10 @@ public class TabGroupButtons : MonoBehaviour {
 
     public void ResetButtons()
     {
-        if (switchBtns == null) 
+        if (switchBtns == null || switchBtns.Length == 0) 
             return;
 
-        // Wraps the inspector index into range; an empty array divides by zero here.
+        // Wraps the inspector index into range.
         SelectedIdx = SelectedIdx % switchBtns.Length;
         UpdateView(SelectedIdx);
         // Names get the index appended so each button is unique for name matching; every call

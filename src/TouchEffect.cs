@@ -76,7 +76,7 @@ public class TouchEffect : MonoBehaviour {
 
 				_touchPosition = Camera.main.ScreenToWorldPoint( Input.GetTouch(0).position );
 				// A repeat tap at the same spot does not restart a running effect.
-				if(lastPos == _touchPosition && Effect.isPlaying) return;
+				if(lastPos == _touchPosition + new Vector3(0,0, - Camera.main.farClipPlane * 0.95f) && Effect.isPlaying) return;
 
 				// Pushed toward the camera by 95% of the far clip distance so it stays inside the
 				// view volume.

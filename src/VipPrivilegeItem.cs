@@ -41,9 +41,9 @@ public class VipPrivilegeItem : MonoBehaviour
             String privilegeDesc = _pInfo.GetValue<String>("desc");
             LabelPrivilegeDesc.text = privilegeDesc;
 
-            float sizeX = LabelPrivilegeDesc.relativeSize.x;
+            float sizeX = LabelPrivilegeDesc.transform.localScale.x;
             // Estimates the line count from the character count, taking a character's width to
-            // equal the label's x size. For example, 45 characters at size 20 in a 300-wide line
+            // equal the label's font size (its x scale). For example, 45 characters at size 20 in a 300-wide line
             // is 45/15 = 3 lines.
             float lines = privilegeDesc.Length / (LabelPrivilegeDesc.lineWidth / sizeX);
         

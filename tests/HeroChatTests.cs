@@ -65,6 +65,12 @@ public class HeroChatTests
             Assert.Equal("月影", last["to"]);
             Assert.True(TestGame.Until(() => Items(chat).Length == 2));
             Assert.Equal("[ff7fff][私聊][-][00ff00]龙骑士[-]对[00ff00]月影[-]说: ****, ** 明天见", Items(chat)[1]);
+
+            // The world tab draws a private message that arrives while it is open.
+            chat.PrivateInput.text = "再见";
+            chat.SendMessage("OnSendClick");
+            chat.SendMessage("OnWorldBtnClick");
+            Assert.True(TestGame.Until(() => Items(chat).Any(i => i.EndsWith("说: 再见")), 3));
         }
     }
 
@@ -108,6 +114,25 @@ public class HeroChatTests
             page.SendMessage("OnWorldBtnClick");
             TestGame.Tick(2);
             Assert.Equal(30, Items(page).Length);
+
+            // A screen of 1.8 or taller has no layout band: a tab switch puts the dragged panel back.
+            try
+            {
+                Screen.SetResolution(720, 1440, true);
+                page = game.Open("Prefab/Pages/Chat").GetComponent<ChatMainController>();
+                var panel = page.ClippingPanel;
+                var start = panel.transform.localPosition;
+                var clip = panel.clipRange;
+                panel.transform.localPosition = start + new Vector3(0, 300, 0);
+                panel.clipRange = new Vector4(clip.x, clip.y - 300, clip.z, clip.w);
+                page.SendMessage("OnGuildBtnClick");
+                Assert.Equal(start, panel.transform.localPosition);
+                Assert.Equal(clip, panel.clipRange);
+            }
+            finally
+            {
+                Screen.SetResolution(720, 1280, true);
+            }
         }
     }
 

@@ -92,6 +92,15 @@ public class PaymentTests
             game.Server.OrdersPaid = true;
             DuokuApi.Instance.NextPaymentSucceeds = true;
             Assert.Equal(PaymentResultCode.Success, Pay("1").Result);
+
+            // A payment that takes over after 2 seconds gets its own result, not the first one's.
+            PaymentResult first = null;
+            Assert.True(PaymentGateway.Payment(PaymentType.Duoku, "99", r => first = r));
+            System.Threading.Thread.Sleep(2100);
+            var second = Pay("1");
+            TestGame.Tick(10);
+            Assert.Equal(PaymentResultCode.PaymentFailed, second.Result);
+            Assert.Null(first);
         }
     }
 
@@ -185,7 +194,8 @@ public class PaymentTests
 
             var rows = Active<VipPrivilegeItem>().ToDictionary(r => r.name, r => r.SpriteBg.transform.localScale.y);
             Assert.Equal(11, rows.Count);
-            Assert.True(rows.Values.All(h => h > 70 && !float.IsInfinity(h)));
+            // Font size 20 in a 300-wide line: 15 characters a line, 20 high, plus 70.
+            Assert.All(Active<VipPrivilegeItem>(), r => Assert.Equal(Mathf.Ceil(r.LabelPrivilegeDesc.text.Length / 15f) * 20 + 70, rows[r.name]));
             Assert.True(rows["0"] < rows["4"]);
             Assert.All(Active<VipPrivilegeItem>(), r => Assert.Equal("VIP" + r.name, VipShown(r.Vip)));
         }
@@ -219,7 +229,6 @@ public class PaymentTests
         {
             var page = OpenPage();
             page.SendMessage("OnVipGiftBtnClick");
-            TestGame.Tick(1);
             var rows = Active<VipGiftItemController>().OrderBy(r => r.GiftItemId).ToArray();
             Assert.Equal(Enumerable.Range(33001, 8), rows.Select(r => r.GiftItemId));
             Assert.Equal(new[] {false, true, true, false}, rows.Take(4).Select(r => r.ButtonFetch.isEnabled));

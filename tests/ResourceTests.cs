@@ -362,6 +362,12 @@ public class ResourceTests
             UnityHost.AddTouch(Vector2.zero, TouchPhase.Moved, new Vector2(0, -100));
             TestGame.Tick(1);
             Assert.Equal(2f + 20f * (float)Math.Sqrt(0.75), orbit.transform.position.y, 3);
+            // The orbit starts from the target's yaw: turned 90 degrees, the camera is 20 behind it on z.
+            target.transform.rotation = Quaternion.Euler(0, 90, 0);
+            var turned = new GameObject("TurnedCamera").AddComponent<SurroundObject>();
+            turned.Target = target;
+            TestGame.Tick(1);
+            Assert.Equal(3f - 20f, turned.transform.position.z, 3);
 
             try
             {

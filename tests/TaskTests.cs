@@ -190,6 +190,27 @@ public class TaskTests
         }
     }
 
+    // Progress of handlers whose data the player's state may lack: no equipped items, a paid
+    // refine count, a tech number that names no tech.
+    [Fact]
+    public void HandlerProgressWithoutMatchingData()
+    {
+        using (new TestGame().Boot())
+        {
+            System.Func<Task, string, string, string> progress = (task, name, value) =>
+            {
+                task.Id = "x";
+                task.InitData(new Dictionary<string, object> {{"msgType", "x"}, {"dataName", name}, {"dataValue", value}}, new TaskRecord(null));
+                return task.GetProgressStr("/");
+            };
+            foreach (var hero in GlobalData.Player.HeroInfo.HeroDic.Values)
+                hero.EquipDict.Clear();
+            Assert.Equal("3/5", progress(new UI.TaskList.Handler.AchieveAppendTaskHandler(), "Append", "5"));
+            Assert.Equal("5/10", progress(new UI.TaskList.Handler.AchieveRefineTaskHandler(), "Pay", "10"));
+            Assert.Equal("0/1", progress(new UI.TaskList.Handler.TechTaskHandler(), "99", "1"));
+        }
+    }
+
     [Fact]
     public void MissingStatisticsCountersShowAsZero()
     {

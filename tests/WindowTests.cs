@@ -156,11 +156,14 @@ public class WindowTests
             {
                 GlobalData.Player.Level = level;
                 var pop = Load<PopupLevelUp>("Prefab/Popups/PopupLevelUp");
+                var closed = false;
+                pop.Callback = b => closed = true;
                 MessageBox.ShowPopupWindow(pop);
                 TestGame.Tick(15);
                 if (level == 30)
                 {
-                    Assert.False(pop.gameObject.activeInHierarchy);
+                    Assert.False(pop);
+                    Assert.True(closed);
                     continue;
                 }
                 Assert.Equal("知道了", pop.confirmBtnLabel.text);
@@ -205,15 +208,16 @@ public class WindowTests
             Assert.Contains("秘银剑", boss.Reward2.ItemDetails.text);
             MessageBox.RemoveAutoClosable();
 
-            object swept = null;
+            string swept = null;
             pop = StageInfo(1);
-            pop.CallbackWithArgs = (b, n) => swept = b + ":" + n;
+            pop.CallbackWithArgs = (b, n) => swept += b + ":" + n;
             pop.SendMessage("GoAutoPanel");
             Assert.True(pop.AutoPanel.activeSelf && !pop.NormalPanel.activeSelf);
             Assert.Equal("5/9", pop.InputTimes.text);
             Assert.Equal("本次扫荡将消耗体力: 30", pop.CurrCostAfp.text);
             pop.OnMaxClick();
             Assert.Equal("9/9", pop.InputTimes.text);
+            pop.SendMessage("AutoConfirmButtonClicked");
             pop.SendMessage("AutoConfirmButtonClicked");
             TestGame.Tick(10);
             Assert.Equal("Functional:9", swept);

@@ -43,5 +43,10 @@ namespace Common
             GameLog.Log(string.Format("Tracking charge: order {0} item {1} money {2} coins {3} channel {4}",
                                       orderId, itemId, money, coins, channel));
         }
+
+        public static void ChargeSuccess(string orderId)
+        {
+            GameLog.Log("Tracking charge success: order " + orderId);
+        }
     }
 }

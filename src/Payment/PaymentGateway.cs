@@ -22,6 +22,8 @@ namespace Payment
         private static DateTime _lastPayTime;
         private static PaymentType _paymentType;
         private static string _itemId;
+        // Counts payments, so a step of a flow that a later payment took over is dropped.
+        private static int _payId;
 	
         /// <summary>
         /// Each payment type needs an entry here and in CheckOrderServiceNameMap, or Payment
@@ -144,7 +146,8 @@ namespace Payment
 
             // The busy flag expires after 2 seconds, so a flow that never calls back does not
             // block payments forever. A second call 2 seconds or more after the first takes over
-            // the shared state even if the first is still running.
+            // the shared state even if the first is still running; the first's later steps are
+            // then dropped.
             if (_isPaying)
             {
                 if ((DateTime.Now - _lastPayTime).TotalSeconds >= 2)
@@ -177,6 +180,7 @@ namespace Payment
             _itemId = itemId;
             _paymentType = type;
             _lastPayTime = DateTime.Now;
+            _payId++;
             RegisterOrder();
 
             return true;
@@ -288,6 +292,7 @@ namespace Payment
             var originalMoney = info.GetValue<int>("originalMoney");
             var desc = info.GetValue<string>("desc");
             var exchangeRate = info.GetValue<int>("exchangeRate");
+            var payId = _payId;
             DuokuApi.Instance.Pay(
                 money,
                 orderNumber,
@@ -296,6 +301,7 @@ namespace Payment
                 desc,
                 result =>
                 {
+                    if (payId != _payId) return;
                     if (result.Success)
                     {
                         GameLog.Log("Checking Order...");
@@ -357,9 +363,11 @@ namespace Payment
             // ClearData.
             _checkOrderParam["orderNum"] = _orderInfo["orderNum"];
             _checkOrderParam["clientPlatform"] = ClientVersion.AppRuntimePlatform.ToUpper();
+            var payId = _payId;
             var request = new RemoteServiceRequest(CheckOrderServiceNameMap[_paymentType], _checkOrderParam,
                 result =>
                 {
+                    if (payId != _payId) return;
                     var pr = new PaymentResult
                     {
                         Type = _paymentType
@@ -369,6 +377,7 @@ namespace Payment
                         if (result.Data is bool && (bool) result.Data)
                         {
                             pr.Result = PaymentResultCode.Success;
+                            DataTracking.ChargeSuccess(_dataTrackingOrderId);
                         }
                         else
                         {
@@ -399,9 +408,11 @@ namespace Payment
                 {"itemId", _itemId},
                 {"platformId", GlobalData.CurrentPlatformId}
             };
+            var payId = _payId;
             var request = new RemoteServiceRequest(RegisterOrderServiceNameMap[_paymentType], param,
                 result =>
                 {
+                    if (payId != _payId) return;
                     if (result.IsSuccess)
                     {
                         _orderInfo = (IDictionary) result.Data;

@@ -64,10 +64,13 @@ namespace UI.Chat
                 {
                     foreach (var key in table.Keys)
                     {
-                        // A null from the cast is still queued. GetMessageList then never removes
-                        // it, because it only removes non-null heads.
+                        // An entry that is not a chat message is skipped, as GetMessageList only
+                        // removes non-null heads.
                         var obj = table[key] as ChatMessageObj;
-                        msgCacheList.Add(obj);
+                        if (null != obj)
+                        {
+                            msgCacheList.Add(obj);
+                        }
                     }
                 }
             }

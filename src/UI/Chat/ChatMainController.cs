@@ -21,7 +21,7 @@ namespace UI.Chat
         public UIPanel ClippingPanel;
 
         private Vector3 ClippingPanelPosition;
-        private Vector3 ClippingPanelClipRange;
+        private Vector4 ClippingPanelClipRange;
 
         public GameObject ChatItemGo;
         public List<GameObject> ChatItemGoList = new List<GameObject>();
@@ -46,8 +46,8 @@ namespace UI.Chat
 
         void Awake()
         {
-            // Captures the starting panel layout, though ResetClippingPanel later overrides it by
-            // screen ratio.
+            // Captures the starting panel layout, which ResetClippingPanel restores at ratios it
+            // has no band for.
             ClippingPanelPosition = ClippingPanel.transform.localPosition;
             ClippingPanelClipRange = ClippingPanel.clipRange;
             ChatItemGo.SetActive(false);
@@ -89,8 +89,8 @@ namespace UI.Chat
                     foreach (var key in table.Keys)
                     {
                         var obj = table[key] as ChatMessageObj;
-                        // obj is dereferenced without a null check here, unlike on the main page.
-                        if (!GlobalData.Player.Name.Equals(obj.FromPlayerName))
+                        // An entry that is not a chat message is skipped, as on the main page.
+                        if (null != obj && !GlobalData.Player.Name.Equals(obj.FromPlayerName))
                         {
                             msgCacheList.Add(obj);
                         }
@@ -168,9 +168,9 @@ namespace UI.Chat
                             break;
                     }
                     msgCacheList.RemoveAt(0);
-                    // Only messages of the open tab are drawn; the others wait in their lists
-                    // until a tab switch rebuilds the view.
-                    if (chatMessageObj.Type == (int) currType)
+                    // The world tab draws every message, the other tabs only their own type; the
+                    // rest wait in their lists until a tab switch rebuilds the view.
+                    if (chatMessageObj.Type == (int) currType || currType == ChatMessageObj.ChatType.WorldChat)
                     {
                         AppendMessageList(chatMessageObj);
                         
@@ -215,11 +215,11 @@ namespace UI.Chat
                 //私聊如果没有选择聊天对象默认和第一个聊天人私聊
                     if (chatMessageObj.Type == (int)ChatMessageObj.ChatType.PrivateChat)
                     {
-                        // Without a chosen target, the first incoming private sender becomes the
-                        // reply target.
+                        // Without a chosen target, the other side of the first private message
+                        // drawn becomes the reply target.
                         if (string.IsNullOrEmpty(toPlayerName))
                         {
-                            toPlayerName = chatMessageObj.FromPlayerName;
+                            toPlayerName = chatMessageObj.FromPlayerName.Equals(GlobalData.Player.Name) ? chatMessageObj.ToPlayerName : chatMessageObj.FromPlayerName;
                             UpdateInput();
                         }
                     }
@@ -419,7 +419,7 @@ namespace UI.Chat
             var width = Screen.width;
             var height = Screen.height;
             // Height over width. For example, 1280x720 gives 1.78 and uses the last band; 1.8 or
-            // taller changes nothing.
+            // taller gets the starting layout back.
             var ratio = height/(width*1.0f);
 
 
@@ -444,6 +444,11 @@ namespace UI.Chat
                 ClippingPanel.transform.localPosition = new Vector3(0, 128f, -3);
 
                 ClippingPanel.clipRange = new Vector4(0, -128f, 720, 795);
+            }
+            else
+            {
+                ClippingPanel.transform.localPosition = ClippingPanelPosition;
+                ClippingPanel.clipRange = ClippingPanelClipRange;
             }
         }
 

@@ -32,7 +32,8 @@ namespace UI.Payment
 
         public void UpdateUi()
         {
-            // The rows are created once; later calls only refresh the rows that already exist.
+            // The rows are created once, and refreshed as they are made; later calls only refresh
+            // the rows that already exist.
             if (_giftItems.Count > 0)
             {
                 foreach (VipGiftItemController giftItem in _giftItems)
@@ -53,6 +54,7 @@ namespace UI.Payment
                     _giftItems.Add(giftItemC);
 
                     go.SetActive(true);
+                    giftItemC.UpdateUi();
                 }
             }
 

@@ -41,14 +41,13 @@ namespace  UI.TaskList.Handler
 
             int heroMax = 0;
 
-            // Max throws on an empty sequence, so with no equipped items the catch leaves heroMax
-            // at 0 and skips the backpack too.
+            // The appended 0s keep Max from throwing when no hero has equipment or the backpack is
+            // empty.
             try
             {
                 var sonData = GlobalData.Player.HeroInfo.HeroDic.SelectMany(p1 => p1.Value.EquipDict).Select(p1 => p1.Value);
                 var sonDataAry = sonData as EquipObj[] ?? sonData.ToArray();
-                var heroMax1 = sonDataAry.Max(p => p.AppendLevel);
-                // The appended 0 keeps an empty backpack from throwing and gives it a floor of 0.
+                var heroMax1 = sonDataAry.Select(p => p.AppendLevel).Concat(new[] { 0 }).Max();
                 heroMax = GlobalData.Player.BackpackEquip.Values.Select(obj => obj.AppendLevel).Concat(new[] { 0 }).Max();
                 
                 if (heroMax1 > heroMax)
@@ -73,7 +72,7 @@ namespace  UI.TaskList.Handler
             {
                 var sonData = GlobalData.Player.HeroInfo.HeroDic.SelectMany(p1 => p1.Value.EquipDict).Select(p1 => p1.Value);
                 var sonDataAry = sonData as EquipObj[] ?? sonData.ToArray();
-                var heroMax1 = sonDataAry.Max(p => p.AppendLevel);
+                var heroMax1 = sonDataAry.Select(p => p.AppendLevel).Concat(new[] { 0 }).Max();
                 heroMax = GlobalData.Player.BackpackEquip.Values.Select(obj => obj.AppendLevel).Concat(new[] {0}).Max();
                 if (heroMax1 > heroMax)
                 {

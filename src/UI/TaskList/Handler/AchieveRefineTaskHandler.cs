@@ -42,12 +42,12 @@ namespace  UI.TaskList.Handler
         }
 
         /// <summary>
-        /// Always shows the free count, even for the paid achievement.
+        /// Shows the free count for the free achievement and the paid count for any other.
         /// </summary>
         override public string GetProgressStr(string join)
         {
             StatisticsObj statObj = GlobalData.Player.StatObj;
-            string value = Convert.ToString(Convert.ToInt32(statObj.TotalRefineEquip) - Convert.ToInt32(statObj.TotalRefineEquipPay));
+            string value = "Free".Equals(DataName) ? Convert.ToString(Convert.ToInt32(statObj.TotalRefineEquip) - Convert.ToInt32(statObj.TotalRefineEquipPay)) : statObj.TotalRefineEquipPay;
             if (Convert.ToInt32(value) > Convert.ToInt32(DataValue))
             {
                 value = DataValue;

@@ -40,7 +40,7 @@ namespace UI.TaskList.Handler
 
         public override string GetProgressStr(string join)
         {
-            string str = string.Empty;
+            string str = "0";
             foreach (ResearchTechType techType in Enum.GetValues(typeof(ResearchTechType)))
             {
                 int techValue = techType.GetHashCode();
@@ -50,7 +50,7 @@ namespace UI.TaskList.Handler
                 }
             }
             
-            // If no tech matches, str stays empty and Convert.ToInt32 throws.
+            // If no tech matches, the progress shows 0.
             if (Convert.ToInt32(str) > Convert.ToInt32(DataValue))
                 str = DataValue;
             return (str + join + DataValue);
