@@ -191,7 +191,7 @@ public class TaskTests
     }
 
     // Progress of handlers whose data the player's state may lack: no equipped items, a paid
-    // refine count, a tech number that names no tech.
+    // refine count, a tech or building name that names none.
     [Fact]
     public void HandlerProgressWithoutMatchingData()
     {
@@ -208,6 +208,7 @@ public class TaskTests
             Assert.Equal("3/5", progress(new UI.TaskList.Handler.AchieveAppendTaskHandler(), "Append", "5"));
             Assert.Equal("5/10", progress(new UI.TaskList.Handler.AchieveRefineTaskHandler(), "Pay", "10"));
             Assert.Equal("0/1", progress(new UI.TaskList.Handler.TechTaskHandler(), "99", "1"));
+            Assert.Equal("0/1", progress(new UI.TaskList.Handler.BuildingTaskHandler(), "castle", "1"));
         }
     }
 

@@ -64,7 +64,7 @@ namespace UI.TaskList.Handler
 
         public override string GetProgressStr(string join)
         {
-            string str = string.Empty;
+            string str = "0";
             // Must list the same names as OnStart so the shown level matches the reported one.
             switch (DataName)
             {
@@ -90,9 +90,8 @@ namespace UI.TaskList.Handler
                     str = GlobalData.Player.BuildingInfo.Shop.Level.ToString();
                     break;
             }
-            // An unmatched name leaves str empty, and Convert.ToInt32 of an empty string throws,
-            // so every name used by tasks needs a case here. The level is capped at the goal, so
-            // level 7 against 5 shows "5 / 5".
+            // An unmatched name shows 0. The level is capped at the goal, so level 7 against 5
+            // shows "5 / 5".
             if (Convert.ToInt32(str) > Convert.ToInt32(DataValue))
                 str = DataValue;
 
