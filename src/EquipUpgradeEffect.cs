@@ -23,25 +23,25 @@ public class EquipUpgradeEffect : MonoBehaviour
     {
         var loadHandler = new Common.GlobalUtils.OnGameObjectLoadComplete(o =>
         {
-            var tobj = Instantiate(o) as GameObject;
-            tobj.transform.parent = parent.transform;
+            var effectObj = Instantiate(o) as GameObject;
+            effectObj.transform.parent = parent.transform;
 
 
 
             var pos = Vector3.zero;
             pos.z = -20;
-            tobj.transform.localPosition = pos;
+            effectObj.transform.localPosition = pos;
 
-            tobj.transform.localScale = Vector3.one*1.5f;
-            var effect = tobj.GetComponent<EquipUpgradeEffect>();
+            effectObj.transform.localScale = Vector3.one*1.5f;
+            var effect = effectObj.GetComponent<EquipUpgradeEffect>();
 
 
-            var animaHandler = tobj.GetComponentInChildren<AnimationHandler>();
+            var animaHandler = effectObj.GetComponentInChildren<AnimationHandler>();
             // Destroys this instance and unloads the same prefab path once the child animation
             // finishes.
             animaHandler.onPlayComplete = () =>
             {
-                Destroy(tobj);
+                Destroy(effectObj);
 
                 Common.GlobalUtils.UnloadGameObject("Prefab/Component/Anim/EquipUpgradeEffect", true);
 

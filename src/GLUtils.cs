@@ -27,9 +27,9 @@ public static class GLUtils
     /// The divisor is 1024 * 1024, so 220200960 gives 210.0 and 1048576 gives 1.0. The result is
     /// rounded to two decimals.
     /// </summary>
-    public static double ConvertToMb(long kb)
+    public static double ConvertToMb(long bytes)
     {
-        return Math.Round((double)(kb / (1024.0f * 1024.0f)), 2);
+        return Math.Round((double)(bytes / (1024.0f * 1024.0f)), 2);
     }
 
     public static bool IsSpaceEnough

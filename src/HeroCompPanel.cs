@@ -27,22 +27,22 @@ public class HeroCompPanel : MonoBehaviour {
             PreLv.text = string.Format("Lv {0}", preLevel);
 
             // Writes the gained experience back into heroObj, so calling Init twice adds it twice.
-            int newBaseExp = heroObj.Exp += gainExp;
-            int newPreLevel = heroObj.Level = GlobalUtils.GetHeroLevelByExp(heroObj.Exp);
+            int newTotalExp = heroObj.Exp += gainExp;
+            int newLevel = heroObj.Level = GlobalUtils.GetHeroLevelByExp(heroObj.Exp);
 
-            if (newPreLevel > preLevel) {
-                CurrLv.text = string.Format("Lv {0}", newPreLevel);
+            if (newLevel > preLevel) {
+                CurrLv.text = string.Format("Lv {0}", newLevel);
 
                 LevelProgress.SetActive(false);
                 LevelUp.SetActive(true);
             }
             else {
-                int prevLvexp = GlobalUtils.GetHeroExpByLevel(newPreLevel);
+                int prevLvexp = GlobalUtils.GetHeroExpByLevel(newLevel);
                 // For example, thresholds of 100 at this level and 250 at the next with a total of
                 // 175 give a slider value of 0.5.
-                int nextLvexp = GlobalUtils.GetHeroExpByLevel(++newPreLevel);
+                int nextLvexp = GlobalUtils.GetHeroExpByLevel(++newLevel);
 
-                LevelSlider.sliderValue = (float)(newBaseExp - prevLvexp) / (float)(nextLvexp - prevLvexp);
+                LevelSlider.sliderValue = (float)(newTotalExp - prevLvexp) / (float)(nextLvexp - prevLvexp);
 
                 LevelProgress.SetActive(true);
                 LevelUp.SetActive(false);

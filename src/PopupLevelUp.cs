@@ -70,22 +70,22 @@ public class PopupLevelUp : PopupWindow {
             default:
                 var functionNameLater = string.Empty;
                 // Looks ahead for the next level that unlocks something, giving up past level 50.
-                var forNextFunction = GlobalData.Player.Level;
+                var nextFunctionLevel = GlobalData.Player.Level;
                 while (string.IsNullOrEmpty(functionNameLater))
                 {
-                    forNextFunction++;
-                    if (forNextFunction > 50)
+                    nextFunctionLevel++;
+                    if (nextFunctionLevel > 50)
                     {
                         break;
                     }
-                    functionNameLater = Constants.FunctionOpenLevelDict.GetValue<string>(forNextFunction);
+                    functionNameLater = Constants.FunctionOpenLevelDict.GetValue<string>(nextFunctionLevel);
                 }
 
                 if (!string.IsNullOrEmpty(functionNameLater))
                 {
                     BuildingOpenLabel.gameObject.SetActive(true);
                     BuildingOpenLabel.text = string.Format("【{0}{1}[-]】将在【{2}级】解锁，继续努力升级吧", Constants.ColorDefault,
-                                                           functionNameLater, forNextFunction);
+                                                           functionNameLater, nextFunctionLevel);
                 }
                 else
                 {

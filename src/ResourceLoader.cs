@@ -57,8 +57,8 @@ public partial class ResourceLoader : MonoBehaviour
 
     private IDictionary<string, CachedDependency> _cachedDependencies;
     private IDictionary<string, CachedResource> _cachedResources;
-    private IDictionary<string, List<OnLoadComplete>> _recQueue;
-    private IDictionary<string, List<OnLoadSceneComplete>> _sceQueue;
+    private IDictionary<string, List<OnLoadComplete>> _prefabQueue;
+    private IDictionary<string, List<OnLoadSceneComplete>> _sceneQueue;
 
     private static ResourceLoader Instance
     {
@@ -86,8 +86,8 @@ public partial class ResourceLoader : MonoBehaviour
     {
         _cachedDependencies = new Dictionary<string, CachedDependency>();
         _cachedResources = new Dictionary<string, CachedResource>();
-        _recQueue = new Dictionary<string, List<OnLoadComplete>>();
-        _sceQueue = new Dictionary<string, List<OnLoadSceneComplete>>();
+        _prefabQueue = new Dictionary<string, List<OnLoadComplete>>();
+        _sceneQueue = new Dictionary<string, List<OnLoadSceneComplete>>();
     }
 
     private static IEnumerable<string> GetResourceDeps(string res)
@@ -196,16 +196,16 @@ public partial class ResourceLoader : MonoBehaviour
             return;
         }
 
-        if (_recQueue.ContainsKey(prefab))
+        if (_prefabQueue.ContainsKey(prefab))
         {
             if (callback != null)
-                _recQueue[prefab].Add(callback);
+                _prefabQueue[prefab].Add(callback);
             return;
         }
-        _recQueue[prefab] = new List<OnLoadComplete>();
+        _prefabQueue[prefab] = new List<OnLoadComplete>();
 
         if (callback != null)
-            _recQueue[prefab].Add(callback);
+            _prefabQueue[prefab].Add(callback);
 
         var op = new BundleOperation();
         foreach (var dep in GetResourceDeps(prefab))
@@ -218,9 +218,9 @@ public partial class ResourceLoader : MonoBehaviour
                                               if (!result.CompleteWithoutError)
                                               {
                                                   GameLog.LogError(string.Format("RL: Bundle={0} Retrieve resource error", prefab));
-                                                  foreach (var cb in _recQueue[prefab])
+                                                  foreach (var cb in _prefabQueue[prefab])
                                                       cb(null);
-                                                  _recQueue.Remove(prefab);
+                                                  _prefabQueue.Remove(prefab);
                                                   return;
                                               }
 
@@ -249,9 +249,9 @@ public partial class ResourceLoader : MonoBehaviour
                                               cachedRes.RefCount++;
                                               _cachedResources[prefab] = cachedRes;
 
-                                              foreach (var cb in _recQueue[prefab])
+                                              foreach (var cb in _prefabQueue[prefab])
                                                   cb(cachedRes.Bundle.mainAsset);
-                                              _recQueue.Remove(prefab);
+                                              _prefabQueue.Remove(prefab);
                                           });
     }
 
@@ -266,16 +266,16 @@ public partial class ResourceLoader : MonoBehaviour
             return;
         }
 
-        if (_sceQueue.ContainsKey(scene))
+        if (_sceneQueue.ContainsKey(scene))
         {
             if (callback != null)
-                _sceQueue[scene].Add(callback);
+                _sceneQueue[scene].Add(callback);
             return;
         }
-        _sceQueue[scene] = new List<OnLoadSceneComplete>();
+        _sceneQueue[scene] = new List<OnLoadSceneComplete>();
 
         if (callback != null)
-            _sceQueue[scene].Add(callback);
+            _sceneQueue[scene].Add(callback);
 
         var op = new BundleOperation();
         foreach (var dep in GetResourceDeps(scene))
@@ -288,9 +288,9 @@ public partial class ResourceLoader : MonoBehaviour
                                               if (!result.CompleteWithoutError)
                                               {
                                                   GameLog.LogError(string.Format("RL: Bundle={0} Retrieve resource error", scene));
-                                                  foreach (var cb in _sceQueue[scene])
+                                                  foreach (var cb in _sceneQueue[scene])
                                                       cb(null);
-                                                  _sceQueue.Remove(scene);
+                                                  _sceneQueue.Remove(scene);
                                                   return;
                                               }
 
@@ -319,9 +319,9 @@ public partial class ResourceLoader : MonoBehaviour
                                               cachedRes.RefCount++;
                                               _cachedResources[scene] = cachedRes;
 
-                                              foreach (var cb in _sceQueue[scene])
+                                              foreach (var cb in _sceneQueue[scene])
                                                   cb(cachedRes.Bundle);
-                                              _sceQueue.Remove(scene);
+                                              _sceneQueue.Remove(scene);
                                           });
     }
 

@@ -41,14 +41,14 @@ public class VipPrivilegeItem : MonoBehaviour
             String privilegeDesc = _pInfo.GetValue<String>("desc");
             LabelPrivilegeDesc.text = privilegeDesc;
 
-            float sizeX = LabelPrivilegeDesc.transform.localScale.x;
+            float fontSize = LabelPrivilegeDesc.transform.localScale.x;
             // Estimates the line count from the character count, taking a character's width to
             // equal the label's font size (its x scale). For example, 45 characters at size 20 in a 300-wide line
             // is 45/15 = 3 lines.
-            float lines = privilegeDesc.Length / (LabelPrivilegeDesc.lineWidth / sizeX);
+            float lines = privilegeDesc.Length / (LabelPrivilegeDesc.lineWidth / fontSize);
         
             lines = Mathf.Ceil(lines);
-            float finalSizeY = lines * sizeX;
+            float finalSizeY = lines * fontSize;
 
             // 70 is added on top of the text height as padding for the row.
             finalSizeY += 70;

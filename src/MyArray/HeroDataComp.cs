@@ -69,8 +69,8 @@ namespace MyArray
 						Vector3 imgScale = ImgOffsetGo.transform.localScale ;		
 						// Counteracts the holder's current offset in image space, e.g. position
 						// (50,20) at scale 2 gives (-25,-10).
-						Vector3 posOffsetpos = new Vector3(-imgPos.x/imgScale.x,-imgPos.y/imgScale.y);		
-						AbTexture.ShowImg(posOffsetpos);		
+						Vector3 imgOffset = new Vector3(-imgPos.x/imgScale.x,-imgPos.y/imgScale.y);		
+						AbTexture.ShowImg(imgOffset);		
 						Star.StarNum = hinfo.Quality;
 						LabelLevel.text = string.Format ("Lv{0}", hinfo.Level);
 						LabelName.text = string.Format ("{0}", hinfo.HeroName);

@@ -143,9 +143,9 @@ namespace TaskLib
                 bool isUnclosed = false;
                 if (oPrivilegeIntercepts != null)
                 {
-                    foreach (var i in oPrivilegeIntercepts)
+                    foreach (var intercept in oPrivilegeIntercepts)
                     {
-                        isUnclosed = i.Intercept(oTask);
+                        isUnclosed = intercept.Intercept(oTask);
                         if (isUnclosed)
                         {
                             break;//有一个为真，则任务开启
@@ -156,9 +156,9 @@ namespace TaskLib
                 //检验防范条件
                 if (!isUnclosed && oPreventIntercepts != null)
                 {
-                    foreach (var i in oPreventIntercepts)
+                    foreach (var intercept in oPreventIntercepts)
                     {
-                        isUnclosed = !i.Intercept(oTask);
+                        isUnclosed = !intercept.Intercept(oTask);
                         if (isUnclosed)
                         {
                             break; //有一个为假，则任务关闭

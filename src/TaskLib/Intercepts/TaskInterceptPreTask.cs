@@ -17,20 +17,20 @@ namespace TaskLib.Intercepts
         {
             if (task.Config.Contains("preTask"))
             {
-                string pretsk = task.Config.GetValue<string>("preTask");
+                string preTask = task.Config.GetValue<string>("preTask");
 
                 // A comma at position 0 is not treated as a list, so ",a" is looked up as one
                 // whole id.
-                if (pretsk.IndexOf(',') > 0)
+                if (preTask.IndexOf(',') > 0)
                 {
                     //拆分多个依赖数组
-                    string[] pre = pretsk.Split(',');
+                    string[] preTaskIds = preTask.Split(',');
                     //只有全部满足才能接
-                    return pre.All(prtsk => completes.ContainsKey(prtsk));
+                    return preTaskIds.All(taskId => completes.ContainsKey(taskId));
                 }
                 else
                 {
-                    return completes.ContainsKey(pretsk);
+                    return completes.ContainsKey(preTask);
                 }
             }
             return true;

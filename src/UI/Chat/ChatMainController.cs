@@ -334,9 +334,9 @@ namespace UI.Chat
             {
                 msgString = NGUITools.StripSymbols(PrivateInput.text);
             }
-            var awayWord = BadWordFilter.Filter(msgString, '*');
+            var filteredMsg = BadWordFilter.Filter(msgString, '*');
             // Also catches input that was empty or all symbols before filtering.
-            if (string.IsNullOrEmpty(awayWord))
+            if (string.IsNullOrEmpty(filteredMsg))
             {
                 MessageBox.PopupMessage("请输入聊天信息.");
                 return;
@@ -345,7 +345,7 @@ namespace UI.Chat
             var msg = new ChatMessageObj()
             {
                 Type = currType.GetHashCode(),
-                Message = awayWord,
+                Message = filteredMsg,
                 ToPlayerName = toPlayerName,
                 FromPlayerName = GlobalData.Player.Name,
                 FromPlayerId = GlobalData.Player.Id

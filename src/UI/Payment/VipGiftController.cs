@@ -49,12 +49,12 @@ namespace UI.Payment
                     var go = (GameObject)GameObject.Instantiate(GoGiftItem);
                     GlobalUtils.AddGameObjectChild(go, TableContainer.gameObject, false);
 
-                    var giftItemC = go.GetComponent<VipGiftItemController>();
-                    giftItemC.GiftItemId = i;
-                    _giftItems.Add(giftItemC);
+                    var giftItem = go.GetComponent<VipGiftItemController>();
+                    giftItem.GiftItemId = i;
+                    _giftItems.Add(giftItem);
 
                     go.SetActive(true);
-                    giftItemC.UpdateUi();
+                    giftItem.UpdateUi();
                 }
             }
 

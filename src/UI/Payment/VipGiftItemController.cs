@@ -93,20 +93,20 @@ namespace UI.Payment
             //3.更新礼包显示
             var giftIdDict = vipGiftConfig.GetValue<System.Collections.IDictionary>("gifts");
 
-            var dictIdEmu = giftIdDict.GetEnumerator();
-            dictIdEmu.Reset();
+            var giftEnumerator = giftIdDict.GetEnumerator();
+            giftEnumerator.Reset();
 
             // Gift entries fill the slots in order; spare slots are cleared with (null, 0), and
             // entries beyond the slot count are not shown.
-            foreach (GiftCompController t in GiftCompItems)
+            foreach (GiftCompController giftComp in GiftCompItems)
             {
-                if (dictIdEmu.MoveNext())
+                if (giftEnumerator.MoveNext())
                 {
-                    t.SetItemInfo((string)dictIdEmu.Key, Convert.ToInt32(dictIdEmu.Value));
+                    giftComp.SetItemInfo((string)giftEnumerator.Key, Convert.ToInt32(giftEnumerator.Value));
                 }
                 else
                 {
-                    t.SetItemInfo(null, 0);
+                    giftComp.SetItemInfo(null, 0);
                 }
             }
         }

@@ -45,14 +45,14 @@ namespace  UI.TaskList.Handler
             // empty.
             try
             {
-                var sonData = GlobalData.Player.HeroInfo.HeroDic.SelectMany(p1 => p1.Value.EquipDict).Select(p1 => p1.Value);
-                var sonDataAry = sonData as EquipObj[] ?? sonData.ToArray();
-                var heroMax1 = sonDataAry.Select(p => p.AppendLevel).Concat(new[] { 0 }).Max();
+                var heroEquips = GlobalData.Player.HeroInfo.HeroDic.SelectMany(p1 => p1.Value.EquipDict).Select(p1 => p1.Value);
+                var heroEquipArray = heroEquips as EquipObj[] ?? heroEquips.ToArray();
+                var heroEquipMax = heroEquipArray.Select(p => p.AppendLevel).Concat(new[] { 0 }).Max();
                 heroMax = GlobalData.Player.BackpackEquip.Values.Select(obj => obj.AppendLevel).Concat(new[] { 0 }).Max();
                 
-                if (heroMax1 > heroMax)
+                if (heroEquipMax > heroMax)
                 {
-                    heroMax = heroMax1;
+                    heroMax = heroEquipMax;
                 }
             }
             catch (Exception)
@@ -70,13 +70,13 @@ namespace  UI.TaskList.Handler
             int heroMax = 0;
             try
             {
-                var sonData = GlobalData.Player.HeroInfo.HeroDic.SelectMany(p1 => p1.Value.EquipDict).Select(p1 => p1.Value);
-                var sonDataAry = sonData as EquipObj[] ?? sonData.ToArray();
-                var heroMax1 = sonDataAry.Select(p => p.AppendLevel).Concat(new[] { 0 }).Max();
+                var heroEquips = GlobalData.Player.HeroInfo.HeroDic.SelectMany(p1 => p1.Value.EquipDict).Select(p1 => p1.Value);
+                var heroEquipArray = heroEquips as EquipObj[] ?? heroEquips.ToArray();
+                var heroEquipMax = heroEquipArray.Select(p => p.AppendLevel).Concat(new[] { 0 }).Max();
                 heroMax = GlobalData.Player.BackpackEquip.Values.Select(obj => obj.AppendLevel).Concat(new[] {0}).Max();
-                if (heroMax1 > heroMax)
+                if (heroEquipMax > heroMax)
                 {
-                    heroMax = heroMax1;
+                    heroMax = heroEquipMax;
                 }
             }
             catch (Exception)

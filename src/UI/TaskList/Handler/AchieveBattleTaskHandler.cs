@@ -35,7 +35,7 @@ namespace  UI.TaskList.Handler
             msg.DataName = DataName;
             var grade = Convert.ToInt32(DataValue);
             var story = Story.NewStory(Convert.ToInt32(DataName));
-            var bFlag = false;
+            var allStagesMet = false;
             var storyBattleDtlObjs = GlobalData.Player.StoryBattleObj.StoryDtlObj;
             foreach (var stage in story.Stages)
             {
@@ -44,25 +44,25 @@ namespace  UI.TaskList.Handler
                     StoryBattleDtlObj battleDtlObj = storyBattleDtlObjs[stage.Id];
                     if (battleDtlObj.Grade >= grade)
                     {
-                        bFlag = true;
+                        allStagesMet = true;
                     }
                     else
                     {
                         // One stage that is missing or below the grade fails the whole story, so
                         // the loop stops there.
-                        bFlag = false;
+                        allStagesMet = false;
                         break;
                     }
                 }
                 else
                 {
-                    bFlag = false;
+                    allStagesMet = false;
                     break;
                 }
             }
             // On success the target value itself is sent, which meets the target exactly;
             // otherwise 0 is sent.
-            msg.DataValue = bFlag ? DataValue : "0";
+            msg.DataValue = allStagesMet ? DataValue : "0";
             return base.CheckTask(msg);
         }
 
