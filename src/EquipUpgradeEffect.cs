@@ -33,7 +33,6 @@ public class EquipUpgradeEffect : MonoBehaviour
             effectObj.transform.localPosition = pos;
 
             effectObj.transform.localScale = Vector3.one*1.5f;
-            var effect = effectObj.GetComponent<EquipUpgradeEffect>();
 
 
             var animaHandler = effectObj.GetComponentInChildren<AnimationHandler>();

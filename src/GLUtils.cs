@@ -29,7 +29,7 @@ public static class GLUtils
     /// </summary>
     public static double ConvertToMb(long bytes)
     {
-        return Math.Round((double)(bytes / (1024.0f * 1024.0f)), 2);
+        return Math.Round(bytes / (1024.0f * 1024.0f), 2);
     }
 
     public static bool IsSpaceEnough

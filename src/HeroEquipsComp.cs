@@ -35,7 +35,6 @@ public class HeroEquipsComp : MonoBehaviour
 		public void RefreshVal ()
 		{
 			DataObj.HeroObj heroInfo = GlobalData.Player.HeroInfo.HeroDic [MyArrayPage.Instance.CurrHeroKey];
-				var itemDic = heroInfo.EquipDict;
 				// Each slot is tagged with its category letter before its data is set, matching
 				// the letter passed to GetEquipObjByCat.
 				Equips [0].Category = "h";

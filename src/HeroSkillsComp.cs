@@ -84,18 +84,15 @@ public class HeroSkillsComp : MonoBehaviour
 						if (i >= skillList.Count) {
 								continue;
 						}
-						DataObj.SkillObj skill = skillList [i];
-					comp.SkillInfo = skill;
+					comp.SkillInfo = skillList [i];
 				}
 
 			RefreshCheckbox();
 
 			if(firstGo != null) {
-			SendMessageOptions options = new SendMessageOptions();
-			options = SendMessageOptions.DontRequireReceiver;
 			// The first slot is reported as selected to any parent that listens; no receiver is
 			// required.
-			SendMessageUpwards("OnSkillGoSelected", firstGo, options);
+			SendMessageUpwards("OnSkillGoSelected", firstGo, SendMessageOptions.DontRequireReceiver);
 			SelectedComp comp = firstGo.GetComponent<SelectedComp>();
 			comp.IsSelected = true;
 			}
@@ -115,10 +112,7 @@ public class HeroSkillsComp : MonoBehaviour
 
 		private void RefreshCheckbox() 
 		{
-			int lockedCount = lockedInfo.Count((obj) => {
-				bool test = true;
-				return obj == test;
-			});
+			int lockedCount = lockedInfo.Count(locked => locked);
 			// At most three locks: once three are set, empty and unlocked slots lose their
 			// checkbox so no fourth lock can be made.
 			if(lockedCount >= 3) 

@@ -18,7 +18,6 @@ public class MonoLua : MonoBehaviour
         _lua = lua;
 
         _luaState = new LuaState();
-        _lua = lua;
         var loaderLua = (TextAsset) _lua.Load("loader.lua");
         _luaState.DoString(loaderLua.text);
         _luaCreate = _luaState.GetFunction("__CreateInstance__");

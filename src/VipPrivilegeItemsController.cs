@@ -57,9 +57,7 @@ public class VipPrivilegeItemsController : MonoBehaviour
 
     private void InitList()
     {
-        List<IDictionary> vipList = VipConfigList;
-
-        foreach (IDictionary vipPrivilege in vipList)
+        foreach (IDictionary vipPrivilege in VipConfigList)
         {
             GameObject obj = Instantiate(CloneItem.gameObject) as GameObject;
             // The parent is set directly and the scale reset to one, because reparenting this way

@@ -126,8 +126,7 @@ namespace TaskLib
                         oTask = (Task) RuntimeCls.GetClassInstance(className);
                         if (oTask == null)
                         {
-                            string tip = string.Format("task {0} class: {1} not found", taskId, className);
-                            GameLog.LogError(tip);
+                            GameLog.LogError(string.Format("task {0} class: {1} not found", taskId, className));
                             continue;
                         }
                     }

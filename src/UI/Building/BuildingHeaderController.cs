@@ -223,8 +223,7 @@ namespace UI.Building
             string key = string.Format("main/{0}/{1}", BuildingUpgradeCostConfigDict[BuildingType], level);
             // int.MaxValue is the default, so an unconfigured level reads as unaffordable rather
             // than free.
-            int needgold = ConfigUtil.GetConfig(key, int.MaxValue);
-            return needgold;
+            return ConfigUtil.GetConfig(key, int.MaxValue);
         }
     }
 }

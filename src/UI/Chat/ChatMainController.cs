@@ -131,7 +131,7 @@ namespace UI.Chat
         /// </summary>
         private void RemainSomeChats(ChatMessageObj obj)
         {
-              GlobalData.Player.msgCacheList.Add(obj as ChatMessageObj);
+              GlobalData.Player.msgCacheList.Add(obj);
               if (GlobalData.Player.msgCacheList.Count>20)
               {
                   GlobalData.Player.msgCacheList.RemoveAt(0);
@@ -295,10 +295,8 @@ namespace UI.Chat
 
             if (null != msgList)
             {
-                foreach (var obj in msgList)
+                foreach (var chatMessageObj in msgList)
                 {
-                    string key = string.Empty;
-                    var chatMessageObj = obj as ChatMessageObj;
                     if (null != chatMessageObj)
                     {
                         AppendMessageList(chatMessageObj);

@@ -37,10 +37,8 @@ namespace UI.TaskList.Handler
 
         public override string GetProgressStr(string join)
         {
-            string str;
-            str = GlobalData.Player.Territory.ScaleName;
             // DataValue must parse as an int here; Convert.ToInt32 throws on non-numeric text.
-            return (str + join + GlobalData.Player.Territory.getScaleName(Convert.ToInt32(DataValue)));
+            return (GlobalData.Player.Territory.ScaleName + join + GlobalData.Player.Territory.getScaleName(Convert.ToInt32(DataValue)));
         }
     }
 }
