@@ -16,9 +16,9 @@ namespace TaskLib.Intercepts
         
         public bool Intercept(Task task)
         {
-            if (task.Config.Contains("enable"))
+            if (task.Config.Contains(TaskConfigKey.Enable))
             {
-                return task.Config.GetValue<string>("enable") != "false";
+                return task.Config.GetValue<string>(TaskConfigKey.Enable) != "false";
             }
             return true;
         }

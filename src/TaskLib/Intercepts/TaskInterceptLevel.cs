@@ -16,17 +16,17 @@ namespace TaskLib.Intercepts
         public bool Intercept(Task task)
         {
 
-            if (task.Config.Contains("minLevel"))
+            if (task.Config.Contains(TaskConfigKey.MinLevel))
             {
-                if (GlobalData.Player.Level < task.Config.GetValue<int>("minLevel"))
+                if (GlobalData.Player.Level < task.Config.GetValue<int>(TaskConfigKey.MinLevel))
                 {
                     return false;
                 }
             }
 
-            if (task.Config.Contains("maxLevel"))
+            if (task.Config.Contains(TaskConfigKey.MaxLevel))
             {
-                if (GlobalData.Player.Level > task.Config.GetValue<int>("maxLevel"))
+                if (GlobalData.Player.Level > task.Config.GetValue<int>(TaskConfigKey.MaxLevel))
                 {
                     return false;
                 }

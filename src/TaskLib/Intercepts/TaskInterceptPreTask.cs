@@ -15,9 +15,9 @@ namespace TaskLib.Intercepts
         /// </summary>
         public bool Intercept(Task task)
         {
-            if (task.Config.Contains("preTask"))
+            if (task.Config.Contains(TaskConfigKey.PreTask))
             {
-                string preTask = task.Config.GetValue<string>("preTask");
+                string preTask = task.Config.GetValue<string>(TaskConfigKey.PreTask);
 
                 // A comma at position 0 is not treated as a list, so ",a" is looked up as one
                 // whole id.

@@ -149,19 +149,19 @@ namespace UI.Chat
                     // goes into the world list, so the world tab shows all messages.
                     switch (chatMessageObj.Type)
                     {
-                        case -1:
-                        case 0:
+                        case (int)ChatMessageObj.ChatType.SystemChat:
+                        case (int)ChatMessageObj.ChatType.WorldChat:
                             //世界聊天信息
                             worldMsgList.Add(chatMessageObj);
                             //（有消息时,将底部消息栏显示为最近世界或系统聊天信息）
                             GlobalData.Player.LastChat = chatMessageObj.GetShowMessage();
                             break;
-                        case 2:
+                        case (int)ChatMessageObj.ChatType.GuildChat:
                             //军团聊天信息
                             worldMsgList.Add(chatMessageObj);
                             guildMsgList.Add(chatMessageObj);
                             break;
-                        case 1:
+                        case (int)ChatMessageObj.ChatType.PrivateChat:
                             //私聊信息
                             worldMsgList.Add(chatMessageObj);
                             privateMsgList.Add(chatMessageObj);
