@@ -25,7 +25,7 @@ public class ResourceTests
         return parent.GetComponentsInChildren<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
     }
 
-    // Job 23: the effects load their bundles (with the shared atlas), show, end and unload; a kept copy serves offline.
+    // The effects load their bundles (with the shared atlas), show, end and unload; a kept copy serves offline.
     [Fact]
     public void UpgradeSynthesisAndEquipEffectsPlayFromBundles()
     {
@@ -106,7 +106,7 @@ public class ResourceTests
         }
     }
 
-    // Job 24: a Lua class behind a LuaBehaviour gets its life cycle; static calls, GenericFactory,
+    // A Lua class behind a LuaBehaviour gets its life cycle; static calls, GenericFactory,
     // messages to objects without Lua and the payment gateway's Lua entry.
     [Fact]
     public void LuaBehaviourLifeCycleStaticCallsAndPaymentEntry()
@@ -142,7 +142,7 @@ public class ResourceTests
         }
     }
 
-    // Job 25: byte files and directory delete, the space and log-out pop-ups, VIP lookups.
+    // Byte files and directory delete, the space and log-out pop-ups, VIP lookups.
     [Fact]
     public void ClientFilesSpaceAndLogoutPopupsAndVipLookups()
     {
@@ -264,7 +264,7 @@ public class ResourceTests
         }
     }
 
-    // Job 26: tab buttons, option pop-up, leaderboard row, reward item and event list item.
+    // Tab buttons, option pop-up, leaderboard row, reward item and event list item.
     [Fact]
     public void ControlsTabsOptionsRowRewardAndEventItem()
     {
@@ -316,7 +316,7 @@ public class ResourceTests
         }
     }
 
-    // Job 27: back key, touch sparkle, camera orbit and the task screen's layout.
+    // Back key, touch sparkle, camera orbit and the task screen's layout.
     [Fact]
     public void BackKeyTouchSparkleCameraOrbitAndTaskLayout()
     {
